@@ -1,0 +1,11 @@
+namespace LanriTo.Debugger
+{
+    /// <summary>
+    /// Severity level attached to debug output.
+    /// </summary>
+    public enum DebugMode
+    {
+        Info,
+        Error
+    }
+}
