@@ -3,14 +3,14 @@ namespace LanriTo
     /// <summary>
     /// Helper methods for SIMPL+ compatibility
     /// </summary>
-    public class CrestronSimplPlusHelper
+    public static class CrestronSimplPlusHelper
     {
         /// <summary>
         /// Converts bool type to ushort type.
         /// </summary>
         /// <param name="state">Boolean value to be converted to ushort</param>
         /// <returns>An ushort representative of the bool state (true = 1, false = 0).</returns>
-        public static ushort ToCrestronBool(bool state)
+        public static ushort ToCrestronBool(this bool state)
         {
             // SIMPL+ has no bool type, so true maps to 1 and false to 0 for digital signals.
             return (ushort)(state ? 1 : 0);
