@@ -178,9 +178,9 @@ namespace RALRAREX.DCP555.CommLIB
 
 					if (myCommUtil != null && IsClientConnected)
 					{
-						// A poll is queued only when the query queue is empty. Otherwise this
-						// tick's poll is discarded, so polls never pile up.
-						if (myCommUtil.QueueSize(QRY_QUEUE) == 0)
+						// A poll is queued only when it holds a query and the query queue is
+						// empty. Otherwise this tick's poll is discarded, so polls never pile up.
+						if (myCommUtil.QueueSize(QRY_QUEUE) == 0 && poll.Count > 0)
 							myCommUtil.Enqueue(new CommMessage(this, poll), QRY_QUEUE);
 
 						// The timer is re-armed only while connected. Otherwise the fired timer
