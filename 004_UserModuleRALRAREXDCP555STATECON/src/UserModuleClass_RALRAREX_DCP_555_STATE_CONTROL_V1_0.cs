@@ -6,17 +6,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Security;
 using Crestron;
-using Crestron.Net.Sockets;
 using Crestron.SimplSharp;
-using Crestron.SimplSharpPro;
-using Crestron.SimplSharpPro.CrestronThread;
-using Crestron.SimplSharpPro.AppServer;
-using Crestron.SimplSharpPro.AppServer.UserCredentialManagement;
-using Crestron.SimplSharpPro.DeviceSupport;
-using Crestron.SimplSharpPro.Diagnostics;
-using Crestron.SimplSharpPro.DM.Endpoints.Receivers.DmHdBaseTEndpoint;
-using Crestron.SimplSharpPro.GeneralIO;
-using Crestron.SimplSharpPro.Ip;
 using RALRAREX.DCP555.CommLIB.Events;
 namespace UserModule_RALRAREX_DCP_555_STATE_CONTROL_V1_0
 {
