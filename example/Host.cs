@@ -4,8 +4,10 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Crestron.Logos.SplusObjects;
 using RALRAREX.DCP555.CommLIB;
+using UserModule_RALRAREX_DCP_555_CONFIGURATION_CONTROL_V1_0;
 using UserModule_RALRAREX_DCP_555_LEVEL_CONTROL_V1_0;
 using UserModule_RALRAREX_DCP_555_STATE_CONTROL_V1_0;
+using UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0;
 
 namespace Example
 {
@@ -42,6 +44,10 @@ namespace Example
                 "STATE_TYPE", 0, "INDEX", 1);
             run(new UserModuleClass_RALRAREX_DCP_555_STATE_CONTROL_V1_0("S2", "S2", CrestronStringEncoding.eEncodingASCII),
                 "STATE_TYPE", 6, "INDEX", 2);
+            run(new UserModuleClass_RALRAREX_DCP_555_VOIP_CONTROL_V1_0("V1", "V1", CrestronStringEncoding.eEncodingASCII),
+                "INDEX", 1, "RINGS", 3);
+            run(new UserModuleClass_RALRAREX_DCP_555_CONFIGURATION_CONTROL_V1_0("C1", "C1", CrestronStringEncoding.eEncodingASCII),
+                "CONFIG_NAME", new Dictionary<uint, string> { { 1, "Preset1" }, { 2, "Preset2" } });
         }
 
         public void Stop()

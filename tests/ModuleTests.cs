@@ -52,6 +52,11 @@ namespace Dcp555.Tests
             lock (Device.Log) return Device.Log.LastOrDefault(l => l.StartsWith(start)) == start + ",\"value\":\"" + value + "\"}";
         }
 
+        public int Count(string text)
+        {
+            lock (Device.Log) return Device.Log.Count(l => l.StartsWith("<< ") && l.Contains(text));
+        }
+
         public void Dispose()
         {
             Host.Stop();
@@ -126,6 +131,64 @@ namespace Dcp555.Tests
             Assert.True(f.Type("S2 STATE_IS_ON", "1", "S2 STATE_ON 1", "S2 STATE_ON 0"));
             Assert.True(f.Type("S2 STATE_IS_OFF", "1", "S2 STATE_TOGGLE 1", "S2 STATE_TOGGLE 0"));
             Assert.True(f.LastSet("/Config/Output2Level/Mute", "Norm", "0"));
+        }
+
+        const string VoIP = "/Config/VoIP/Channel_1_";
+
+        [Fact]
+        public void VoIPModule_SendsKeysAndDialNumberAndFollowsTheCall()
+        {
+            Assert.Equal("1", f.Output("V1 IS_INITIALIZED"));
+            foreach (string line in new[] { "V1 KEYPAD[3] 1", "V1 KEYPAD[3] 0", "V1 DIAL 1", "V1 DIAL 0" }) f.Host.Handle(line);
+            Assert.True(f.Type("V1 CURRENT_DIAL_STRING", "555", "V1 DIAL_STRING 555"));
+            Assert.True(f.Type("V1 CURRENT_DIAL_STRING", "", "V1 CLEAR 1", "V1 CLEAR 0"));
+            Assert.True(f.LastSet(VoIP + "keyPress", "Number", "12") && f.Count("\"format\":\"Number\",\"value\":\"2\"") > 0);
+            Assert.True(f.LastSet(VoIP + "Dial", "Number", "0") && f.Count(VoIP + "Dial\",\"format\":\"Number\",\"value\":\"1\"") > 0);
+            Assert.True(f.Type("V1 DND_IS_ON", "1", "V1 DND_ON 1", "V1 DND_ON 0"));
+
+            f.Device.SetFromPanel(VoIP + "CallerId", "Jane Roe");
+            f.Device.SetFromPanel(VoIP + "AccountStatus", "1");
+            f.Device.SetFromPanel(VoIP + "CallStatus", "3");
+            Assert.True(Link.WaitFor(() => f.Output("V1 CALL_STATE") == "3" && f.Output("V1 INCOMING_CALL") == "1"
+                && f.Output("V1 CALL_STATE_TEXT") == "3" && f.Output("V1 CALLERID") == "Jane Roe" && f.Output("V1 IS_REGISTERED") == "1"));
+        }
+
+        [Fact]
+        public void VoIPModule_KeypadSendsItsOwnKeyAndEveryReleaseSends12()
+        {
+            foreach (string[] key in new[] { new[] { "KEYPAD[10]", "9" }, new[] { "KEY_STAR", "10" }, new[] { "KEY_POUND", "11" } })
+            {
+                f.Host.Handle("V1 " + key[0] + " 1");
+                Assert.True(Link.WaitFor(() => f.LastSet(VoIP + "keyPress", "Number", key[1])));
+                f.Host.Handle("V1 " + key[0] + " 0");
+                Assert.True(Link.WaitFor(() => f.LastSet(VoIP + "keyPress", "Number", "12")));
+            }
+        }
+
+        [Fact]
+        public void VoIPModule_AutoAnswerToggleFromOnSendsOff()
+        {
+            Assert.True(f.Type("V1 AUTOANSWER_IS_ON", "1", "V1 AUTOANSWER_ON 1", "V1 AUTOANSWER_ON 0"));
+            Assert.True(f.Type("V1 AUTOANSWER_IS_OFF", "1", "V1 AUTOANSWER_TOGGLE 1", "V1 AUTOANSWER_TOGGLE 0"));
+            Assert.True(f.LastSet(VoIP + "AutoAnswer", "Norm", "0"));
+        }
+
+        [Fact]
+        public void VoIPModule_RingsGoToTheDeviceOnInitialization()
+        {
+            Assert.True(Link.WaitFor(() => f.LastSet(VoIP + "AutoAnswerAfter", "Default", "3")));
+        }
+
+        [Fact]
+        public void ConfigurationModule_LoadsTheNamedConfigurationAndAnEmptyNameDoesNothing()
+        {
+            Assert.True(Link.WaitFor(() => f.Output("C1 IS_INITIALIZED") == "1"));
+            f.Host.Handle("C1 LOAD_CONFIG[2] 1");
+            Assert.True(Link.WaitFor(() => f.Count("exec {\"command\":\"ConfigRestore\",\"arguments\":[\"Preset2\"]") == 1));
+            f.Host.Handle("C1 LOAD_CONFIG[2] 0");
+            f.Host.Handle("C1 LOAD_CONFIG[3] 1");
+            Thread.Sleep(300);
+            Assert.Equal(1, f.Count("ConfigRestore"));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Crestron.Logos.SplusLibrary;
 using Crestron.Logos.SplusObjects;
-using Amib.Threading;
 using Crestron.SimplSharp;
 using RALRAREX.DCP555.CommLIB.Components;
 using RALRAREX.DCP555.CommLIB.Events;

@@ -5,9 +5,6 @@ using Crestron.Logos.SplusLibrary;
 using Crestron.Logos.SplusObjects;
 using Crestron.SimplSharp.CrestronIO;
 using RALRAREX.DCP555.CommLIB.Support;
-using RALRAREX.DCP555.CommLIB.Interfaces;
-using RALRAREX.DCP555.CommLIB.Responses;
-using RALRAREX.DCP555.CommLIB.Requests;
 using RALRAREX.DCP555.CommLIB.Components;
 
 namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
@@ -300,11 +297,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
 		// The REDIAL initial value is only a default. The next assignment always replaces it.
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 169;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.REDIAL) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Redial) ; 
 		__context__.SourceCodeLine = 171;
 		// The level is read at run time, so a release sends 0 for the same key.
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( REDIAL  .Value ) ) ; 
@@ -325,11 +322,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
 		// The default key is replaced before use, as in every handler of this pattern.
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 177;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.HOLD) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Hold) ; 
 		__context__.SourceCodeLine = 179;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( HOLD  .Value ) ) ; 
 		
@@ -348,11 +345,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 185;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.RESUME) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Resume) ; 
 		__context__.SourceCodeLine = 187;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( RESUME  .Value ) ) ; 
 		
@@ -371,11 +368,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 193;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.ANSWER) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Answer) ; 
 		__context__.SourceCodeLine = 195;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( ANSWER  .Value ) ) ; 
 		
@@ -394,11 +391,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 201;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.DIAL) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Dial) ; 
 		__context__.SourceCodeLine = 203;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( DIAL  .Value ) ) ; 
 		
@@ -417,11 +414,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 209;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.HANGUP) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Hangup) ; 
 		__context__.SourceCodeLine = 211;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( HANGUP  .Value ) ) ; 
 		
@@ -440,11 +437,11 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 217;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.BACKSPACE) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Delete) ; 
 		__context__.SourceCodeLine = 219;
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( BACKSPACE  .Value ) ) ; 
 		
@@ -467,7 +464,7 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
 		ushort LOCAL_INDEX = 0;
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 227;
@@ -475,7 +472,7 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 		// into a 0-based key number. For example, KEYPAD[1] sends 0 and KEYPAD[10] sends 9.
 		LOCAL_INDEX = (ushort) ((GetLastModifiedArrayIndex( __SignalEventArg__ )  - 1)) ; 
 		__context__.SourceCodeLine = 229;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.KEYPAD) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Key) ; 
 		__context__.SourceCodeLine = 231;
 		// The key index rides in the value argument of Control, not a press level. So the press
 		// sends 0 to 9 here and the release always sends 12.
@@ -496,15 +493,63 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 	    try
 	    {
 	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
-		VoIPKeys LOCAL_KEY = VoIPKeys.REDIAL;
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
 		
 		 
 		__context__.SourceCodeLine = 237;
-		LOCAL_KEY = (VoIPKeys) (VoIPKeys.KEYPAD) ; 
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Key) ; 
 		__context__.SourceCodeLine = 239;
 		// Every keypad release sends the same value, 12, whichever of the ten keys was let go. The
 		// release does not report which key it was.
 		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( 12 ) ) ; 
+		
+		
+		
+	    }
+	    catch(Exception e) { ObjectCatchHandler(e); }
+	    finally { ObjectFinallyHandler( __SignalEventArg__ ); }
+	    return this;
+	    
+	    }
+	    
+	object KEY_STAR_OnPush_17 ( Object __EventInfo__ )
+	    {
+	    SignalEventArgs __SignalEventArg__ = (SignalEventArgs)__EventInfo__;
+	    try
+	    {
+	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
+		
+		 
+		__context__.SourceCodeLine = 282;
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Key) ; 
+		__context__.SourceCodeLine = 284;
+		// Star follows the ten digits on the keypad, so its push sends 10.
+		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( 10 ) ) ; 
+		
+		
+		
+	    }
+	    catch(Exception e) { ObjectCatchHandler(e); }
+	    finally { ObjectFinallyHandler( __SignalEventArg__ ); }
+	    return this;
+	    
+	    }
+	    
+	object KEY_POUND_OnPush_18 ( Object __EventInfo__ )
+	    {
+	    SignalEventArgs __SignalEventArg__ = (SignalEventArgs)__EventInfo__;
+	    try
+	    {
+	    SplusExecutionContext __context__ = SplusThreadStartCode(__SignalEventArg__);  
+		VoIPKeys LOCAL_KEY = VoIPKeys.Redial;
+		
+		 
+		__context__.SourceCodeLine = 290;
+		LOCAL_KEY = (VoIPKeys) (VoIPKeys.Key) ; 
+		__context__.SourceCodeLine = 292;
+		// Pound follows star, so its push sends 11.
+		MYCOMPONENT . Control ( LOCAL_KEY , (ushort) ( 11 ) ) ; 
 		
 		
 		
@@ -937,6 +982,12 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 		// All ten members share one release handler, which sends the same value for each.
 		for( uint i = 0; i < 10; i++ )
 		    KEYPAD[i+1].OnDigitalRelease.Add( new InputChangeHandlerWrapper( KEYPAD_OnRelease_8, true ) );
+		    
+		// Star and pound push their own keys and release through the keypad's release handler.
+		KEY_STAR.OnDigitalPush.Add( new InputChangeHandlerWrapper( KEY_STAR_OnPush_17, true ) );
+		KEY_STAR.OnDigitalRelease.Add( new InputChangeHandlerWrapper( KEYPAD_OnRelease_8, true ) );
+		KEY_POUND.OnDigitalPush.Add( new InputChangeHandlerWrapper( KEY_POUND_OnPush_18, true ) );
+		KEY_POUND.OnDigitalRelease.Add( new InputChangeHandlerWrapper( KEYPAD_OnRelease_8, true ) );
 		    
 		// Clear, auto-answer and do-not-disturb act on push only, so holding or releasing the
 		// button does nothing more.

@@ -43,7 +43,7 @@ namespace RALRAREX.DCP555.CommLIB.Components
         /// <summary>
         /// True once the component has its processor and every state holds a value.
         /// </summary>
-        public bool IsInitialized()
+        public virtual bool IsInitialized()
         {
             if (!IsReady || myCommandProcessor == null) return false;
             foreach (ComponentState state in myStates.Values)
@@ -57,7 +57,7 @@ namespace RALRAREX.DCP555.CommLIB.Components
         /// Fetches every missing value: polled values with a get, the rest with a subscribe, so the
         /// device publishes their changes.
         /// </summary>
-        public void GetInitialized()
+        public virtual void GetInitialized()
         {
             if (IsReady && myCommandProcessor != null)
             {
