@@ -8,23 +8,18 @@ using System.Threading;
 
 namespace Crestron.Logos.SplusObjects
 {
-    public enum CrestronStringEncoding { eEncodingASCII, eEncodingUTF16 }
+    public enum CrestronStringEncoding { eEncodingASCII }
 
     public class SplusExecutionContext
     {
         public int SourceCodeLine { get; set; }
     }
 
-    /// <summary>The signal that changed; LastModifiedArrayIndex is its 1-based place in its array, or 0.</summary>
+    /// <summary>LastModifiedArrayIndex is the changed signal's 1-based place in its array, or 0.</summary>
     public class SignalEventArgs : EventArgs
     {
-        public SignalEventArgs(object signal, ushort lastModifiedArrayIndex)
-        {
-            Signal = signal;
-            LastModifiedArrayIndex = lastModifiedArrayIndex;
-        }
+        public SignalEventArgs(ushort lastModifiedArrayIndex) { LastModifiedArrayIndex = lastModifiedArrayIndex; }
 
-        public object Signal { get; private set; }
         public ushort LastModifiedArrayIndex { get; private set; }
     }
 
@@ -58,7 +53,7 @@ namespace Crestron.Logos.SplusObjects
         public uint Number { get; private set; }
         public ushort ArrayIndex { get; private set; }
 
-        protected SignalEventArgs Args() { return new SignalEventArgs(this, ArrayIndex); }
+        protected SignalEventArgs Args() { return new SignalEventArgs(ArrayIndex); }
     }
 
     public class DigitalInput : SplusSignal
