@@ -96,7 +96,7 @@ namespace Dcp555.Tests
         }
 
         [Fact]
-        public void Processor_ComesBackAfterTheDeviceDropsIt()
+        public void Processor_ComesBackAfterTheDeviceDropsItUntilStopComm()
         {
             using (Link link = new Link())
             {
@@ -107,6 +107,12 @@ namespace Dcp555.Tests
                 link.Device.DropConnections();
                 Assert.True(Link.WaitFor(() => link.Communicating == 0));
                 Assert.True(Link.WaitFor(() => link.Initialized == 1 && link.Communicating == 1, 20000));
+
+                link.Device.DropConnections();
+                Assert.True(Link.WaitFor(() => link.Communicating == 0));
+                link.Processor.StopComm();
+                Thread.Sleep(16000);
+                Assert.Equal(0, link.Communicating);
             }
         }
 

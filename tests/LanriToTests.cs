@@ -31,7 +31,7 @@ namespace Dcp555.Tests
 
         public void SendMessage(object msg) { lock (Sent) Sent.Add(msg); }
         public void SendHeartbeat() { Heartbeats++; }
-        public int GetResponseTime() { return 300; }
+        public int GetResponseTime() { return 1000; }
         public int GetHeartbeatTime() { return 60000; }
         public bool IsInitialized() { return true; }
         public void GetInitialized() { }
@@ -122,7 +122,7 @@ namespace Dcp555.Tests
             RecordingCommUtil device = new RecordingCommUtil();
             PriorityCommUtil<string> comm = new PriorityCommUtil<string>(device, 2);
             foreach (string msg in new[] { "a", "b", "c", "d" }) comm.Enqueue(msg, 1);
-            WaitFor(() => device.Strikeouts == 1, 5000);
+            WaitFor(() => device.Strikeouts == 1, 8000);
             Assert.Equal(1, device.Strikeouts);
             Assert.Equal(new object[] { "a", "b", "c" }, device.Snapshot());
             Assert.Equal(0, comm.QueueSize());

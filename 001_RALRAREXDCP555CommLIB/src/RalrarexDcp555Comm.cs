@@ -121,6 +121,8 @@ namespace RALRAREX.DCP555.CommLIB
 
                 stopPollTimer();
             }
+            // Also stops a reconnection timer armed by an earlier loss, so nothing restarts the link.
+            myCommUtil.Stop();
         }
 
         private void startPollTimer()
