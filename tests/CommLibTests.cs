@@ -31,6 +31,13 @@ namespace Dcp555.Tests
             lock (Device.Log) return Device.Log.Any(l => l.StartsWith("<< ") && l.Contains(text));
         }
 
+        /// <summary>Starts the link and waits until it reports initialized.</summary>
+        public bool Start()
+        {
+            Processor.StartComm();
+            return WaitFor(() => Initialized == 1);
+        }
+
         public static bool WaitFor(Func<bool> condition, int ms = 5000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
@@ -69,8 +76,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 Level(link, 0, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
                 Assert.Equal(1, link.Communicating);
                 lock (link.Device.Log) Assert.StartsWith("<< exec {", link.Device.Log[0]);
                 Assert.True(link.Received("\"command\":\"login\"") && link.Received("subscribe {\"path\":\"" + LevelPath + "\",\"format\":\"Norm\""));
@@ -102,8 +108,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 Level(link, 0, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
                 link.Device.DropConnections();
                 Assert.True(Link.WaitFor(() => link.Communicating == 0));
                 Assert.True(Link.WaitFor(() => link.Initialized == 1 && link.Communicating == 1, 20000));
@@ -123,8 +128,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 Level(link, 0, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
                 Thread.Sleep(20000);
                 Assert.Equal(1, link.Communicating);
                 Assert.False(link.Received("get []"));
@@ -138,8 +142,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 LevelComponent level = Level(link, 0, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
 
                 level.SetValueDb(-20);
                 Assert.True(Link.WaitFor(() => db() == -20 && percent() == 39321));
@@ -167,8 +170,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 LevelComponent level = Level(link, 0, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
                 level.SetValueDb(21);
                 level.SetValueDb(-81);
                 level.SetValueDb(20);
@@ -184,8 +186,7 @@ namespace Dcp555.Tests
             {
                 Func<short> db; Func<ushort> percent;
                 Level(link, 12, out db, out percent);
-                link.Processor.StartComm();
-                Assert.True(Link.WaitFor(() => link.Initialized == 1));
+                Assert.True(link.Start());
                 Assert.False(link.Received("subscribe"));
                 link.Device.SetFromPanel("/Config/PeakMeters/In1InputLevel", "-40");
                 Assert.True(Link.WaitFor(() => db() == -40 && percent() == 26214));
