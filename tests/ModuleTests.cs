@@ -146,11 +146,11 @@ namespace Dcp555.Tests
             Assert.True(f.LastSet(VoIP + "Dial", "Number", "0") && f.Count(VoIP + "Dial\",\"format\":\"Number\",\"value\":\"1\"") > 0);
             Assert.True(f.Type("V1 DND_IS_ON", "1", "V1 DND_ON 1", "V1 DND_ON 0"));
 
-            f.Device.SetFromPanel(VoIP + "CallerId", "Jane Roe");
+            f.Device.SetFromPanel(VoIP + "CallerId", "José Roe");
             f.Device.SetFromPanel(VoIP + "AccountStatus", "1");
             f.Device.SetFromPanel(VoIP + "CallStatus", "3");
             Assert.True(Link.WaitFor(() => f.Output("V1 CALL_STATE") == "3" && f.Output("V1 INCOMING_CALL") == "1"
-                && f.Output("V1 CALL_STATE_TEXT") == "3" && f.Output("V1 CALLERID") == "Jane Roe" && f.Output("V1 IS_REGISTERED") == "1"));
+                && f.Output("V1 CALL_STATE_TEXT") == "3" && f.Output("V1 CALLERID") == "José Roe" && f.Output("V1 IS_REGISTERED") == "1"));
         }
 
         [Fact]

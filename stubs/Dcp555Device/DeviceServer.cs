@@ -87,7 +87,7 @@ namespace Dcp555Device
                 TcpClient client;
                 try { client = await listener.AcceptTcpClientAsync(); }
                 catch (Exception) { return; }
-                Connection c = new Connection { Client = client, Writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\n", AutoFlush = true } };
+                Connection c = new Connection { Client = client, Writer = new StreamWriter(client.GetStream(), Encoding.Latin1) { NewLine = "\n", AutoFlush = true } };
                 lock (sync) connections.Add(c);
                 _ = Task.Run(() => readLoop(c));
             }
@@ -95,7 +95,7 @@ namespace Dcp555Device
 
         private async Task readLoop(Connection c)
         {
-            StreamReader reader = new StreamReader(c.Client.GetStream());
+            StreamReader reader = new StreamReader(c.Client.GetStream(), Encoding.Latin1);
             try
             {
                 string line;
