@@ -151,6 +151,8 @@ namespace Dcp555.Tests
             f.Device.SetFromPanel(VoIP + "CallStatus", "3");
             Assert.True(Link.WaitFor(() => f.Output("V1 CALL_STATE") == "3" && f.Output("V1 INCOMING_CALL") == "1"
                 && f.Output("V1 CALL_STATE_TEXT") == "3" && f.Output("V1 CALLERID") == "José Roe" && f.Output("V1 IS_REGISTERED") == "1"));
+            f.Device.SetFromPanel(VoIP + "CallStatus", "4");
+            Assert.True(Link.WaitFor(() => f.Output("V1 CALL_STATE") == "4" && f.Output("V1 INCOMING_CALL") == "0"));
         }
 
         [Fact]

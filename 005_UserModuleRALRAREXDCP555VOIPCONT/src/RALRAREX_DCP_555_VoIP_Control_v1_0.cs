@@ -154,12 +154,17 @@ namespace UserModule_RALRAREX_DCP_555_VOIP_CONTROL_V1_0
 			// the component reports.
 			CALL_STATE  .Value = (ushort) ( ARGS.Payload ) ; 
 			__context__.SourceCodeLine = 121;
-			// Only call state 3 raises INCOMING_CALL. No other state lowers it in this handler,
-			// and within this class it is set back to 0 only in FunctionMain at startup.
+			// Call state 3 raises INCOMING_CALL, and every other state lowers it.
 			if ( Functions.TestForTrue  ( ( Functions.BoolToInt (CALL_STATE  .Value == 3))) ) 
 				{
 				__context__.SourceCodeLine = 122;
 				INCOMING_CALL  .Value = (ushort) ( 1 ) ; 
+				}
+			
+			else 
+				{
+				__context__.SourceCodeLine = 124;
+				INCOMING_CALL  .Value = (ushort) ( 0 ) ; 
 				}
 			
 			
