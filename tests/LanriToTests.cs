@@ -79,6 +79,10 @@ namespace Dcp555.Tests
             buffer.Remove(0, "\u0002");
             Assert.Equal(new byte[] { 3 }, buffer.ToArray());
             Assert.Throws<ArgumentException>(() => buffer.SubByteBuffer(0, 2));
+            buffer.Append(new byte[] { 4, 5, 6 });
+            buffer.Remove(0, "\u0007\u0008");
+            buffer.Remove(1, "\u0005");
+            Assert.Equal(new byte[] { 3, 6 }, buffer.ToArray());
         }
 
         [Fact]
@@ -160,9 +164,9 @@ namespace Dcp555.Tests
                 Assert.Equal(5L, DataStoreUtil.Get<long>(type, "l"));
                 Assert.Equal("text" + type, DataStoreUtil.Get<string>(type, "s"));
                 Assert.Equal(7u, DataStoreUtil.Get<uint>(type, "u"));
+                DataStoreUtil.Set(type, "ul", 9UL);
+                Assert.Equal(9UL, DataStoreUtil.Get<ulong>(type, "ul"));
             }
-            DataStoreUtil.Set(DataStoreType.Local, "ul", 9UL);
-            Assert.Equal(9UL, DataStoreUtil.Get<ulong>(DataStoreType.Local, "ul"));
         }
 
         [Fact]

@@ -169,14 +169,16 @@ namespace LanriTo
 		}
 			
 		/// <summary>
-		/// Removes from startIndex through the end of the first match of item; any out-of-range
-		/// removal is silently ignored, leaving the buffer unchanged.
+		/// Removes from startIndex through the end of the first match of item; a missing item or
+		/// any out-of-range removal is silently ignored, leaving the buffer unchanged.
 		/// </summary>
 		public void Remove(int startIndex, string item)
 		{
 			try
 			{
-			buffer.RemoveRange(startIndex, IndexOf (item) + item.Length);
+			int index = IndexOf (item);
+			if (index >= 0)
+				buffer.RemoveRange(startIndex, index + item.Length - startIndex);
 			}
 			catch { }
 		}

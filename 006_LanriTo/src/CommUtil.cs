@@ -171,11 +171,19 @@ namespace LanriTo
         #region Response Actions
         public void GoodResponse()
         {
-            resetStrikeout();
-            resetRetryCount();
-            stopResponseTimer();
-            locked = false;
-            Dequeue();
+            try
+            {
+                myLock.Enter();
+                resetStrikeout();
+                resetRetryCount();
+                stopResponseTimer();
+                locked = false;
+                Dequeue();
+            }
+            finally
+            {
+                myLock.Leave();
+            }
         }
 
         /// <summary>
@@ -186,26 +194,35 @@ namespace LanriTo
         {
             bool sendmsg = false;
 
-            resetStrikeout();
-
-            incrementRetryCount();
-
-            stopResponseTimer();
-
-            if (getRetryCount() < RetryFailCount)
+            try
             {
-                sendmsg = true;
+                myLock.Enter();
 
-                EnqueueFirst(LastMessage);
+                resetStrikeout();
+
+                incrementRetryCount();
+
+                stopResponseTimer();
+
+                if (getRetryCount() < RetryFailCount)
+                {
+                    sendmsg = true;
+
+                    EnqueueFirst(LastMessage);
+                }
+
+                if (!sendmsg)
+                {
+                    resetRetryCount();
+                }
+
+                locked = false;
+                Dequeue();
             }
-
-            if (!sendmsg)
+            finally
             {
-                resetRetryCount();
+                myLock.Leave();
             }
-
-            locked = false;
-            Dequeue();
 
             return sendmsg;
         }
@@ -326,10 +343,19 @@ namespace LanriTo
 
         private void OnResponseTimeout(object callback)
         {
-            // A timer stopped by a reply has been nulled, so a late tick does nothing.
-            if (responseTimer != null)
+            try
             {
-                FailedResponse();
+                // Taken like a reply, so a reply and a timeout are handled one after the other.
+                myLock.Enter();
+                // A timer stopped by a reply has been nulled, so a late tick does nothing.
+                if (responseTimer != null)
+                {
+                    FailedResponse();
+                }
+            }
+            finally
+            {
+                myLock.Leave();
             }
         }
         #endregion

@@ -53,8 +53,6 @@ namespace LanriTo
                             else if (valueType == typeof(ulong))
                                 CrestronDataStoreStatic.SetLocalULongValue(MD5Util.MD5Hash(key), Convert.ToUInt64(value));
                             break;
-                        // The Global branch has no ulong case, so a ulong value with Global is not
-                        // stored at all.
                         case DataStoreType.Global:
                             if (valueType == typeof(bool))
                                 CrestronDataStoreStatic.SetGlobalBoolValue(MD5Util.MD5Hash(key), Convert.ToBoolean(value));
@@ -68,6 +66,8 @@ namespace LanriTo
                                 CrestronDataStoreStatic.SetGlobalStringValue(MD5Util.MD5Hash(key), Convert.ToString(value));
                             else if (valueType == typeof(uint))
                                 CrestronDataStoreStatic.SetGlobalUintValue(MD5Util.MD5Hash(key), Convert.ToUInt32(value));
+                            else if (valueType == typeof(ulong))
+                                CrestronDataStoreStatic.SetGlobalULongValue(MD5Util.MD5Hash(key), Convert.ToUInt64(value));
                             break;
                     }
                 }
@@ -185,8 +185,6 @@ namespace LanriTo
                         else if (valueType == typeof(ulong))
                         {
                             ulong value;
-                            // Global does offer a ulong getter, even though Set never writes a
-                            // Global ulong.
                             CrestronDataStoreStatic.GetGlobalULongValue(MD5Util.MD5Hash(key), out value);
                             return (T)((Object)value);
                         }

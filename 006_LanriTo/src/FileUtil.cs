@@ -63,7 +63,7 @@ namespace LanriTo
                     writer.Close();
                 }
             }
-            catch { }
+            catch (System.Exception e) { DebuggerUtil.PrintLine(DebugMode.Error, e.Message); }
 
         }
         /// <summary>
@@ -78,7 +78,7 @@ namespace LanriTo
             try
             {
                 // An existing file is overwritten, and any failure, such as an out-of-range Index
-                // or Length, is silently ignored.
+                // or Length, goes to the error log.
                 using (FileStream file = new FileStream(path, FileMode.Create, FileAccess.Write))
                 {
                     using (BinaryWriter writer = new BinaryWriter(file))
@@ -88,7 +88,7 @@ namespace LanriTo
                     }
                 }
             }
-            catch { }
+            catch (System.Exception e) { DebuggerUtil.PrintLine(DebugMode.Error, e.Message); }
         }
     }
 }

@@ -281,7 +281,15 @@ namespace LanriTo
                 sendmsg = true;
 
                 // Put back at the head so the retry goes out before anything queued meanwhile.
-                myQueue.EnqueueFirst(LastMessage);
+                try
+                {
+                    myLock.Enter();
+                    myQueue.EnqueueFirst(LastMessage);
+                }
+                finally
+                {
+                    myLock.Leave();
+                }
             }
 
             if (!sendmsg)
@@ -540,15 +548,15 @@ namespace LanriTo
         /// </summary>
         public void Dispose()
         {
-            //Completely destroy the object.  Null and stop everything possible
-            myQueue = null;
-            listener = null;
-            myLock = null;
-
+            //Completely destroy the object.  Stop and null everything possible
             stopResponseTimer();
             StopHeartbeatTimer();
             StopReconnectionTimer();
             StopDequeuePacerTimer();
+
+            myQueue = null;
+            listener = null;
+            myLock = null;
         }
     }
 }

@@ -37,6 +37,7 @@ namespace Crestron.SimplSharp.CrestronDataStore
         public static void SetGlobalLongValue(string tag, long value) { set(global, tag, value); }
         public static void SetGlobalStringValue(string tag, string value) { set(global, tag, value); }
         public static void SetGlobalUintValue(string tag, uint value) { set(global, tag, value); }
+        public static void SetGlobalULongValue(string tag, ulong value) { set(global, tag, value); }
 
         public static void GetLocalBoolValue(string tag, out bool value) { get(local, tag, out value); }
         public static void GetLocalDoubleValue(string tag, out double value) { get(local, tag, out value); }

@@ -119,8 +119,7 @@ namespace Crestron.SimplSharp.CrestronSockets
     }
 
     /// <summary>
-    /// Sends datagrams. The control system binds the local port given; here the port may belong to
-    /// a listener on this machine, so the stand-in sends from a port of its own.
+    /// Sends datagrams from the local port given; 0 lets the system pick one.
     /// </summary>
     public class UDPServer : IDisposable
     {
@@ -128,7 +127,7 @@ namespace Crestron.SimplSharp.CrestronSockets
 
         public void EnableUDPServer(IPAddress addressToAcceptConnectionFrom, int remotePortNumber, int localPortNumber)
         {
-            udp = new UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0));
+            udp = new UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Any, localPortNumber));
         }
 
         public void SendData(byte[] data, int dataLength, IPEndPoint endPoint)

@@ -137,9 +137,9 @@ namespace LanriTo.Debugger
             if (debugger == null)
             {
                 debugger = new UDPServer();
-                // The server binds to local port 60000 with any remote port; PrintLine sends its
-                // own endpoint with every message.
-                debugger.EnableUDPServer(IPAddress.None, 0 /* Anyport */, 60000);
+                // The server sends from a local port the system picks, so port 60000 stays free for
+                // the listener that PrintLine sends to.
+                debugger.EnableUDPServer(IPAddress.None, 0 /* Anyport */, 0 /* Anyport */);
             }
             SetupCWS();
         }
