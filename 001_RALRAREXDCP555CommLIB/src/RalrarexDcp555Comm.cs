@@ -377,13 +377,14 @@ namespace RALRAREX.DCP555.CommLIB
                             updateInitialized(isInitialized());
                         }
                     }
-
-                    myCommClient.ReceiveDataAsync(myCommClient_TCPClientReceiveCallback);
                 }
                 catch (Exception e)
                 {
                     ErrorLog.Exception("TCPClientReceiveCallback.Exception", e);
                 }
+                // Re-armed after an error too, so one bad line does not stop all later responses.
+                if (myCommClient != null)
+                    myCommClient.ReceiveDataAsync(myCommClient_TCPClientReceiveCallback);
             }
         }
         #endregion

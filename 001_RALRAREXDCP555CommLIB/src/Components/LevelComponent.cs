@@ -262,7 +262,7 @@ namespace RALRAREX.DCP555.CommLIB.Components
             CommandMap dbMap = ComponentDB.GetLevelDBMap(myType);
             GetCommands pollCommands = new GetCommands();
             if (!dbMap.subscribable && dbMap.priorityPoll) pollCommands.Add(myValueDb.GetQueryCommand());
-            if (!percentMap.subscribable && dbMap.priorityPoll) pollCommands.Add(myValuePercent.GetQueryCommand());
+            if (!percentMap.subscribable && percentMap.priorityPoll) pollCommands.Add(myValuePercent.GetQueryCommand());
             return pollCommands;
         }
 
