@@ -64,7 +64,7 @@ namespace LanriTo
         {
             // A priority outside the range is dropped silently, with no error.
             if (myQueues.Count > Priority)
-                myQueues[(int)Priority].Enqueue(item);
+                myQueues[Priority].Enqueue(item);
         }
         /// <summary>
         /// Adds an item to the front of the 0 priority queue, and bumps the other items up
@@ -93,11 +93,11 @@ namespace LanriTo
             // An out-of-range priority is ignored, the same as in Enqueue.
             if (myQueues.Count > Priority)
             {
-                T[] myTempArray = myQueues[(int)Priority].ToArray();
-                myQueues[(int)Priority].Clear();
-                myQueues[(int)Priority].Enqueue(Item);
+                T[] myTempArray = myQueues[Priority].ToArray();
+                myQueues[Priority].Clear();
+                myQueues[Priority].Enqueue(Item);
                 foreach (T item in myTempArray)
-                    myQueues[(int)Priority].Enqueue(item);
+                    myQueues[Priority].Enqueue(item);
             }
         }
         /// <summary>
@@ -108,11 +108,11 @@ namespace LanriTo
         {
             // Lower-numbered queues are always drained first, so a steady stream into priority 0
             // starves the later levels.
-            foreach (Queue<T> DeQueue in myQueues)
+            foreach (Queue<T> queue in myQueues)
             {
-                if (DeQueue.Count > 0)
+                if (queue.Count > 0)
                 {
-                    return DeQueue.Dequeue();
+                    return queue.Dequeue();
                 }
             }
             // An empty queue returns default(T), which can't be told apart from a stored null or
@@ -129,7 +129,7 @@ namespace LanriTo
             // Unlike Dequeue(), a valid but empty priority throws InvalidOperationException from
             // Queue.Dequeue; default is returned only when the priority is out of range.
             if (myQueues.Count > Priority)
-                return myQueues[(int)Priority].Dequeue();
+                return myQueues[Priority].Dequeue();
             return default(T);
         }
         /// <summary>
@@ -147,7 +147,7 @@ namespace LanriTo
         public void Clear(ushort Priority)
         {
             if (myQueues.Count > Priority)
-                myQueues[(int)Priority].Clear();
+                myQueues[Priority].Clear();
         }
         /// <summary>
         /// The count of all items inside the PriorityQueue
@@ -158,10 +158,10 @@ namespace LanriTo
             {
                 // The total is summed on every read, so each access costs time in proportion to
                 // the number of priority levels.
-                int Temp = 0;
+                int total = 0;
                 foreach (Queue<T> item in myQueues)
-                    Temp += item.Count;
-                return Temp;
+                    total += item.Count;
+                return total;
             }
         }
         /// <summary>
@@ -173,7 +173,7 @@ namespace LanriTo
         {
             // An out-of-range priority reports 0 instead of throwing.
             if (myQueues.Count > Priority)
-                return myQueues[(int)Priority].Count;
+                return myQueues[Priority].Count;
             return 0;
         }
 

@@ -348,8 +348,7 @@ namespace LanriTo
         {
             // Headers are kept as object so HTTP and HTTPS header types can share one list; the
             // sender has to pick the right type for its scheme.
-            HttpHeader aHttpHeader = new HttpHeader(name, value);
-            this.headers.Add(aHttpHeader);
+            this.headers.Add(new HttpHeader(name, value));
         }
         /// <summary>
         /// Adds a Header For HTTPS
@@ -360,8 +359,7 @@ namespace LanriTo
         {
             // An HTTPS header goes into the same list as HTTP headers, so mixing the two in one
             // request relies on the sender to filter them.
-            HttpsHeader aHttpsHeader = new HttpsHeader(name, value);
-            this.headers.Add(aHttpsHeader);
+            this.headers.Add(new HttpsHeader(name, value));
         }
 
         #endregion

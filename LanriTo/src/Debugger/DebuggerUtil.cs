@@ -99,13 +99,11 @@ namespace LanriTo.Debugger
                 if (cwsServ == null)
                 {
                     cwsServ = new HttpCwsServer("/debugger");
-                    LanriTo.WebScripting.WSRouteHandler routeHandler = null;
-                    HttpCwsRoute route = null;
-                    routeHandler = new LanriTo.WebScripting.WSRouteHandler();
+                    LanriTo.WebScripting.WSRouteHandler routeHandler = new LanriTo.WebScripting.WSRouteHandler();
                     routeHandler.OnProcessResonse += new WebScripting.ProcessResponseHandler(debuggerEnable_OnProcessResonse);
                     // With the root "/debugger" and the route "enable/{id}", the route is reached
                     // at /debugger/enable/on.
-                    route = new HttpCwsRoute("enable/{id}")
+                    HttpCwsRoute route = new HttpCwsRoute("enable/{id}")
                     {
                         Name = "Debugger.Enable",
                         RouteHandler = routeHandler

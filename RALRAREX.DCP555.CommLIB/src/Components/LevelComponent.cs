@@ -143,9 +143,8 @@ namespace RALRAREX.DCP555.CommLIB.Components
 
         private float scalePercent(ushort value)
         {
-            float scaledValue = (value * 100) / 65535;
-            float scaledPercent = scaledValue / 100;
-            return scaledPercent;
+            float scaledValue = (value * 100) / ushort.MaxValue;
+            return scaledValue / 100;
         }
 
         /// <summary>

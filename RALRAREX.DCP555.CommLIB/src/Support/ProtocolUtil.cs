@@ -82,8 +82,7 @@ namespace RALRAREX.DCP555.CommLIB.Support
         /// </summary>
         public static Byte[] BuildRequest(List<Models.GetCommand> cmds)
         {
-            string cRequest = string.Empty;
-            cRequest = string.Format("get {0}\n", JsonConvert.SerializeObject(cmds));
+            string cRequest = string.Format("get {0}\n", JsonConvert.SerializeObject(cmds));
             return StringUtil.toByteArray(cRequest);
         }
 
